@@ -129,7 +129,6 @@ namespace ws_api
             {
                 XBilgi += Satir["islem"].ToString() + Satir["bilgi"].ToString() + "\n";
               Hata = Convert.ToBoolean(Satir["hata"]);
-                XBilgi += Satir["islem"].ToString()+Satir["bilgi"].ToString()+"\n";
                 if (Hata)
                 {
                     return Tuple.Create(true, XBilgi);

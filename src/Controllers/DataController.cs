@@ -42,6 +42,7 @@ namespace ws_api.Controllers
 
                     DataTable Table2 = new DataTable();
                     Table2 = this.ConvertToDataTable(Data);
+                    DSX.Tables.Add(Table2);
 
                     DataSet DSN = ALLFUNCTION.service(false).rvSiparisSevkKayit(DSX);
                     Tuple<bool, string> HD = ALLFUNCTION.HataVar(DSN);

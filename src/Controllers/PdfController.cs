@@ -5,7 +5,6 @@ using System.Net.Http;
 
 using System.Web.Http;
 
-using Petek_api;
 using ws_api.web_servis;
 using Dapper;
 using Dapper.Contrib.Extensions;
@@ -15,6 +14,7 @@ using PetekKernel.PetekRapor;
 using System.Data;
 using System.IO;
 using static PetekKernel.PetekRapor.MakbuzFrx;
+using static PetekKernel.Fonksiyon.fn;
 using System.Data.SqlClient;
 
 namespace ws_api.Controllers
@@ -227,7 +227,7 @@ namespace ws_api.Controllers
                         {
                             Mak.FxAdi = "Eİrsaliye.frx";
 
-                            pdfIsmi = "Eİrsaliye.pdf";
+                            pdfIsmi = "Eİrsaliye";
 
                         }
                         else

@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using System.Web;
 using System.Web.Http;
-using Petek_api;
 using ws_api.web_servis;
 using System.Data.SqlClient;
 

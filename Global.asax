@@ -1,0 +1,1 @@
+<%@ Application Codebehind="src\Global.asax.cs" Inherits="ws_api.WebApiApplication" Language="C#" %>

@@ -1,0 +1,7 @@
+namespace ws_api.Models
+{
+    public class tb_param
+    {
+        public int saticino { get; set; }
+    }
+}
