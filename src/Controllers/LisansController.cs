@@ -16,6 +16,7 @@ namespace ws_api.Controllers
             MobileResult ret = new MobileResult();
             try
             {
+                ALLFUNCTION.ParamOku(false);
                 var res = ALLFUNCTION.service().LSFirma(deviceid);
                 var err = ALLFUNCTION.HataVar(res);
                 if (!err.Item1)

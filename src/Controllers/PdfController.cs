@@ -14,7 +14,6 @@ using PetekKernel.PetekRapor;
 using System.Data;
 using System.IO;
 using static PetekKernel.PetekRapor.MakbuzFrx;
-using static PetekKernel.Fonksiyon.fn;
 using System.Data.SqlClient;
 
 namespace ws_api.Controllers

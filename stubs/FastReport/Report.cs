@@ -1,6 +1,7 @@
 // Stand-in for the FastReport report engine (not served here), written from how this project calls it:
 // Report.FromFile reads a .frx design (a missing or broken file throws), Print() prints the text of the
 // design's text objects through System.Drawing.Printing to PrintSettings.Printer. No designer, no dialogs.
+using System;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
@@ -33,9 +34,10 @@ namespace FastReport
             using (var document = new PrintDocument())
             {
                 document.DocumentName = name;
+                // Mono throws a NullReferenceException for a printer it does not know: say which one is missing.
+                if (!PrinterSettings.InstalledPrinters.Cast<string>().Contains(PrintSettings.Printer))
+                    throw new InvalidOperationException("Yazıcı bulunamadı: " + PrintSettings.Printer);
                 document.PrinterSettings.PrinterName = PrintSettings.Printer;
-                if (!document.PrinterSettings.IsValid)
-                    throw new InvalidPrinterException(document.PrinterSettings);
                 document.PrintPage += (sender, e) =>
                 {
                     using (var font = new Font(FontFamily.GenericSansSerif, 10))
