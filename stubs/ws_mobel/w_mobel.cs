@@ -144,7 +144,7 @@ namespace ws_mobel
         public DataSet LSFirma(string deviceid) =>
             Islem(new DataSet("ws_mobel"), "LSFirma", ":Lisans bulunamadı (cihaz " + deviceid + "): bu lisans sunucusu taklidi lisans vermez.", true);
 
-        /// <summary>Creates the customer (tb_cari, next number after tb_sonref 101 and the largest carino) and its address (tb_adres, tablo 101).</summary>
+        /// <summary>Creates the customer (tb_cari, next number after tb_sonref 101) and its address (tb_adres, tablo 101).</summary>
         [WebMethod]
         public DataSet rvCariKayit(int kullanici, string cari_unvani, int ilno, string il, int ilceno, string ilce, string adres1, string adres2,
             string telefon_is, string telefon_cep, string vergi_daire, string vergi_no, string tc_kimlikno)
@@ -155,7 +155,7 @@ namespace ws_mobel
                 using (var tr = c.BeginTransaction())
                 {
                     int son = Int(Deger(c, tr, "SELECT coalesce(max(refno), 0) FROM tb_sonref WHERE tablo = 101"));
-                    int carino = Math.Max(son, Int(Deger(c, tr, "SELECT coalesce(max(carino), 0) FROM tb_cari"))) + 1;
+                    int carino = son + 1;
                     if (Calistir(c, tr, "UPDATE tb_sonref SET refno = @p0 WHERE tablo = 101", carino) == 0)
                         Calistir(c, tr, "INSERT INTO tb_sonref (tablo, refno) VALUES (101, @p0)", carino);
                     object satici = Deger(c, tr, "SELECT saticino FROM tb_param WHERE kullanicino = @p0", kullanici);
