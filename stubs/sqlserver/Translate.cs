@@ -195,6 +195,9 @@ class Session
     void Statement(List<Tok> t, Action<Res> emit)
     {
         var f = t[0];
+        for (int i = 0; i + 2 < t.Count; i++) // PostgreSQL answers FETCH FIRST 0 ROWS with no rows; SQL Server refuses it
+            if (t[i].Is("fetch") && t[i + 2].K == K.Num && decimal.Parse(t[i + 2].S, CultureInfo.InvariantCulture) <= 0)
+                throw new Exception("The number of rows provided for a FETCH clause must be greater then zero.");
         if (f.Is("declare")) { Declare(t); return; }
         if (f.Is("set"))
         {

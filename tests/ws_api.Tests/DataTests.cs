@@ -9,7 +9,7 @@ namespace ws_api.Tests
         public void TeFisDetayKayitGivesANewFisNo()
         {
             var satir = new { posno = "3", tipi = 761, miktar = "1", stokno = "9", kdv_orn = 180f, net_tutar = 11.8f, tarih = DateTime.Today };
-            var onceki = Convert.ToInt32(Db.Scalar("select coalesce(max(fisno),0) from te_fis_detay where tipi=761"));
+            var onceki = Convert.ToInt32(Db.Scalar("select coalesce(greatest((select max(fisno) from te_fis_detay where tipi=761), (select max(fisno) from tb_stok_fis where tipi=761)),0)"));
 
             var r = Api.Post("ws_api/data/te_fis_detay_kayit", new[] { satir, satir });
             Assert.True((bool)r["Status"], (string)r["Message"]);
