@@ -2,6 +2,7 @@
 // written from how the back end calls it through web_servis.ws_mobel: only the operations it calls. Each answers a
 // DataSet with table tb_islem (islem, bilgi, hata) beside its data and works on the company database through
 // the SQL Server stand-in (connection and AnaDizin from Web.config appSettings).
+using PetekKernel.Fonksiyon;
 using System;
 using System.Collections.Generic;
 using System.Configuration;
@@ -81,8 +82,6 @@ namespace ws_mobel
             using (var k = Komut(c, tr, sql, prm)) return k.ExecuteScalar();
         }
 
-        static int Int(object o) => o == null || o == DBNull.Value ? 0 : Convert.ToInt32(o);
-
         static int Calistir(SqlConnection c, SqlTransaction tr, string sql, params object[] prm)
         {
             using (var k = Komut(c, tr, sql, prm)) return k.ExecuteNonQuery();
@@ -154,7 +153,7 @@ namespace ws_mobel
                 if (string.IsNullOrWhiteSpace(cari_unvani)) throw new Exception("Cari ünvanı boş olamaz.");
                 using (var tr = c.BeginTransaction())
                 {
-                    int son = Int(Deger(c, tr, "SELECT coalesce(max(refno), 0) FROM tb_sonref WHERE tablo = 101"));
+                    int son = fn.IntX(Deger(c, tr, "SELECT coalesce(max(refno), 0) FROM tb_sonref WHERE tablo = 101"));
                     int carino = son + 1;
                     if (Calistir(c, tr, "UPDATE tb_sonref SET refno = @p0 WHERE tablo = 101", carino) == 0)
                         Calistir(c, tr, "INSERT INTO tb_sonref (tablo, refno) VALUES (101, @p0)", carino);
@@ -241,15 +240,15 @@ namespace ws_mobel
                         int stokno = (int)Sayi(r, "stokno");
                         string barkod = Metin(r, "barkodu");
                         if (stokno == 0 && barkod != "")
-                            stokno = Int(Deger(c, tr, "SELECT stokno FROM tb_stok WHERE barkodu = @p0", barkod));
+                            stokno = fn.IntX(Deger(c, tr, "SELECT stokno FROM tb_stok WHERE barkodu = @p0", barkod));
                         if (Deger(c, tr, "SELECT fisno FROM tb_stok_fis WHERE tipi = @p0 AND fisno = @p1", tipi, fisno) == null)
                             throw new Exception("Sipariş bulunamadı: " + tipi + "/" + fisno);
                         int sirano = (int)Sayi(r, "sip_sirano");
                         if (sirano == 0)
-                            sirano = Int(Deger(c, tr, "SELECT min(sirano) FROM tb_stok_fis_detay WHERE tipi = @p0 AND fisno = @p1 AND stokno = @p2", tipi, fisno, stokno));
+                            sirano = fn.IntX(Deger(c, tr, "SELECT min(sirano) FROM tb_stok_fis_detay WHERE tipi = @p0 AND fisno = @p1 AND stokno = @p2", tipi, fisno, stokno));
                         object satir = sirano == 0 ? null : Deger(c, tr, "SELECT stokno FROM tb_stok_fis_detay WHERE tipi = @p0 AND fisno = @p1 AND sirano = @p2", tipi, fisno, sirano);
                         if (satir == null) throw new Exception("Siparişte bu stok yok: " + fisno + " / " + (barkod != "" ? barkod : stokno + "/" + sirano));
-                        if (stokno == 0) stokno = Int(satir);
+                        if (stokno == 0) stokno = fn.IntX(satir);
                         decimal miktar = Sayi(r, "miktar");
                         if (miktar <= 0) throw new Exception("Geçersiz sevk miktarı: " + Metin(r, "miktar"));
                         object tarih = r.Table.Columns.Contains("tarih") && r["tarih"] is DateTime d ? d : DateTime.Now;
