@@ -641,7 +641,7 @@ where durum=@durum and terminal=1 " + where + @"
                     ALLFUNCTION.ParamOku(true);
                     SqlConnection conn = ALLFUNCTION.GetConnection(Request);
                     var posno = "-1";
-                    int yeni_carino = 0;
+                    int yeni_carino = -1;
                     if (Request.Headers.Contains("posno"))
                     {
                         posno = Request.Headers.GetValues("posno").First();
@@ -677,7 +677,7 @@ where durum=@durum and terminal=1 " + where + @"
                                     await conn.InsertAsync<tb_cari_satici>(cs, tran);
                                 }
 
-                                if (yeni_carino > 0)
+                                if (yeni_carino >= 0)
                                 {
                                     conn.Execute("update tb_sonref set refno=@refno where tablo=@tablo", new { refno = Data.Bagisci.carino, tablo = (int)tablonox.m_cari }, tran);
                                 }

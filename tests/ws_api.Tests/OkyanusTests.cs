@@ -90,24 +90,27 @@ namespace ws_api.Tests
         }
 
         [Fact]
-        public void BagisciKayitAddsCustomerAddressAndSalesman()
+        public void BagisciKayitNumbersDonorsFromTheCounter()
         {
             var kullanici = Db.NewKey();
             Db.Insert("tb_param", new { kullanicino = kullanici, saticino = 77 });
-            // a company that already numbered a customer (the code only moves the counter when it is above 0)
-            var sonref = Convert.ToInt32(Db.Scalar("update tb_sonref set refno=refno+1 where tablo=101 returning refno"));
+            // a company that has numbered no customer yet: counter 0, numbers 1 and 2 free
+            Db.Scalar("delete from tb_cari where carino in (1,2); delete from tb_adres where tablo=101 and refno in (1,2); delete from tb_cari_satici where carino in (1,2)");
+            Db.Scalar("update tb_sonref set refno=0 where tablo=101");
 
-            var r = Api.Post("okyanus/bagisci-kayit", new
+            foreach (var (carino, adres) in new[] { (1, "Lale Cad. 1"), (2, "Gül Sok. 2") })
             {
-                Bagisci = new { carino = "0", cari_unvani = "Yeni Bağışçı", kart_tip = "3", ekleyen = kullanici.ToString() },
-                Adres = new { tablo = 101, sirano = 1, adres1 = "Lale Cad. 1", telefon_cep = "5551112233" }
-            });
-            Assert.True((bool)r["Status"], (string)r["Message"]);
-            var carino = sonref + 1;
-            Assert.Equal("MBL-" + sonref, Db.Scalar("select cari_kodu from tb_cari where carino=$1", carino));
-            Assert.Equal("Lale Cad. 1", Db.Scalar("select adres1 from tb_adres where refno=$1", carino));
-            Assert.Equal(77, Db.Scalar("select saticino from tb_cari_satici where carino=$1", carino));
-            Assert.Equal(carino, Db.Scalar("select refno from tb_sonref where tablo=101"));
+                var r = Api.Post("okyanus/bagisci-kayit", new
+                {
+                    Bagisci = new { carino = "0", cari_unvani = "Bağışçı " + carino, kart_tip = "3", ekleyen = kullanici.ToString() },
+                    Adres = new { tablo = 101, sirano = 1, adres1 = adres, telefon_cep = "5551112233" }
+                });
+                Assert.True((bool)r["Status"], (string)r["Message"]);
+                Assert.Equal("MBL-" + (carino - 1), Db.Scalar("select cari_kodu from tb_cari where carino=$1", carino));
+                Assert.Equal(adres, Db.Scalar("select adres1 from tb_adres where tablo=101 and refno=$1", carino));
+                Assert.Equal(77, Db.Scalar("select saticino from tb_cari_satici where carino=$1", carino));
+            }
+            Assert.Equal(2, Db.Scalar("select refno from tb_sonref where tablo=101"));
         }
     }
 }
