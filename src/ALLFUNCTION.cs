@@ -33,7 +33,9 @@ namespace ws_api
     }
     public class ALLFUNCTION
     {
-        public static SSirket sirket { get; set; }
+        // per request: a request's company (and the POS database its posno header picks) stays its own
+        static readonly System.Threading.AsyncLocal<SSirket> istekSirket = new System.Threading.AsyncLocal<SSirket>();
+        public static SSirket sirket { get { return istekSirket.Value; } set { istekSirket.Value = value; } }
         public static Kernel kernel { get; set; }
         public static string XBilgi = "";
         public enum gc
@@ -86,7 +88,7 @@ namespace ws_api
             RaviQuery += where;
             if (!string.IsNullOrEmpty(OrderBy) && !string.IsNullOrEmpty(OrderByColumns))
             {
-                RaviQuery += $" GROUP BY {Columns} ORDER BY {Columns} {OrderBy}";
+                RaviQuery += $" GROUP BY {Columns} ORDER BY {OrderByColumns} {OrderBy}";
             }
             if (Count > 0)
             {
@@ -232,7 +234,7 @@ namespace ws_api
                 ConvertF.LogYazX(sirket.RaviIp);
                 web_Servis = new web_servis.ws_mobel();
                 web_Servis.UseDefaultCredentials = true;
-                web_Servis.Credentials = new NetworkCredential("mobel", "<password>");
+                web_Servis.Credentials = new NetworkCredential(ReadIni.IniReadValue(sirket, "connect", "ws_kullanici"), ReadIni.IniReadValue(sirket, "connect", "ws_sifre"));
                 if (lisans)
                 {
                     web_Servis.Url = "http://203.0.113.10/ws_mobel/w_mobel.asmx";

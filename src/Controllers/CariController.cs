@@ -5,9 +5,11 @@ using System;
 using System.Collections.Concurrent;
 using System.Data;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Security.Cryptography;
+using System.Text.RegularExpressions;
 using System.Timers;
 using System.Web.Http;
 using System.Web.Http.Description;
@@ -265,7 +267,8 @@ namespace ws_api.Controllers
                             result.Status = false;
                             result.Message = CariNo;
                         }
-                        result.Message = fn.StrX(cari.carino) + Environment.NewLine
+                        if (!result.Status)
+                            result.Message = fn.StrX(cari.carino) + Environment.NewLine
                             + "test" +fn.StrX(CariNo) + Environment.NewLine
                             + fn.StrX(cari.cari_unvani) + Environment.NewLine
                             + fn.StrX(cari.adres1) + Environment.NewLine
@@ -308,12 +311,14 @@ namespace ws_api.Controllers
             try
             {
                 ALLFUNCTION.ParamOku(true);
+                var prm = new DynamicParameters(new { SearchText = "%" + GMR.SearchText + "%" });
+                string where = WhereParametre(GMR.Where, prm);
 
-                selectSql = ALLFUNCTION.OFFSETQUERY(" carino,cari_kodu,cari_unvani,bakiye,bakiye_tip,borc,alacak,d_borc,d_alacak,d_bakiye ", " vw_cari ", "cari_unvani", "ASC", " carino,cari_kodu,cari_unvani,bakiye,bakiye_tip,borc,alacak,d_borc,d_alacak,d_bakiye ", GMR.PageNumber * GMR.RequestCount, GMR.RequestCount, "where (cari_unvani like @SearchText or cari_kodu like @SearchText) " + GMR.Where + "");
+                selectSql = ALLFUNCTION.OFFSETQUERY(" carino,cari_kodu,cari_unvani,bakiye,bakiye_tip,borc,alacak,d_borc,d_alacak,d_bakiye ", " vw_cari ", "cari_unvani", "ASC", " carino,cari_kodu,cari_unvani,bakiye,bakiye_tip,borc,alacak,d_borc,d_alacak,d_bakiye ", GMR.PageNumber * GMR.RequestCount, GMR.RequestCount, "where (cari_unvani like @SearchText or cari_kodu like @SearchText) " + where + "");
 
                 SqlConnection Con = ALLFUNCTION.GetConnection(Request);
 
-                var ListX = Con.Query<object>(selectSql, new { SearchText = "%" + GMR.SearchText + "%" }).ToList();
+                var ListX = Con.Query<object>(selectSql, prm).ToList();
                 result.Data = ListX;
 
                 result.ResultCount = ListX.Count();
@@ -322,24 +327,12 @@ namespace ws_api.Controllers
 
 
 
-                result.TotalCount = Con.Query<int>("select count(carino) from vw_cari where (cari_unvani like @SearchText or cari_kodu like @SearchText) " + GMR.Where + " ", param: new
-                {
-                    SearchText = "%" + GMR.SearchText + "%"
-                }).FirstOrDefault();
+                result.TotalCount = Con.Query<int>("select count(carino) from vw_cari where (cari_unvani like @SearchText or cari_kodu like @SearchText) " + where + " ", param: prm).FirstOrDefault();
 
-                result.Borc = Con.Query<decimal>("select coalesce(sum(borc),0) from vw_cari where 1=1 " + GMR.Where + "", param: new
-                {
+                result.Borc = Con.Query<decimal>("select coalesce(sum(borc),0) from vw_cari where 1=1 " + where + "", param: prm).FirstOrDefault();
+                result.Alacak = Con.Query<decimal>("select coalesce(sum(alacak),0) from vw_cari where 1=1 " + where + "", param: prm).FirstOrDefault();
 
-                }).FirstOrDefault();
-                result.Alacak = Con.Query<decimal>("select coalesce(sum(alacak),0) from vw_cari where 1=1 " + GMR.Where + "", param: new
-                {
-
-                }).FirstOrDefault();
-
-                result.Bakiye = Con.Query<decimal>("select coalesce(sum(bakiye),0) from vw_cari where 1=1 " + GMR.Where + "", param: new
-                {
-
-                }).FirstOrDefault();
+                result.Bakiye = Con.Query<decimal>("select coalesce(sum(bakiye),0) from vw_cari where 1=1 " + where + "", param: prm).FirstOrDefault();
 
 
 
@@ -357,6 +350,22 @@ namespace ws_api.Controllers
             return result;
         }
 
-
+        // The client's Where: " and|or <column> <op> <value>" conditions; each value goes to the query as a parameter.
+        static readonly Regex WhereKosulu = new Regex(@"\G\s*(and|or)\s+(\w+)\s*(=|<>|!=|<=|>=|<|>|like)\s*('(?:[^']|'')*'|-?\d+(?:\.\d+)?)", RegexOptions.IgnoreCase);
+        static string WhereParametre(string where, DynamicParameters prm)
+        {
+            string sonuc = "";
+            int son = 0;
+            foreach (Match m in WhereKosulu.Matches(where ?? ""))
+            {
+                string ad = "w" + son, deger = m.Groups[4].Value;
+                prm.Add(ad, deger.StartsWith("'") ? (object)deger.Substring(1, deger.Length - 2).Replace("''", "'") : decimal.Parse(deger, CultureInfo.InvariantCulture));
+                sonuc += $" {m.Groups[1].Value} {m.Groups[2].Value} {m.Groups[3].Value} @{ad}";
+                son = m.Index + m.Length;
+            }
+            if (!string.IsNullOrWhiteSpace((where ?? "").Substring(son)))
+                throw new ArgumentException("Geçersiz filtre: " + where);
+            return sonuc;
+        }
     }
 }

@@ -30,7 +30,7 @@ namespace ws_api.Controllers
             try
             {
                 ALLFUNCTION.ParamOku(false);
-                QSTR = $"select (select max(ekleme_tarih) from vw_cari)CARIEKLEME,(select max(duzeltme_tarih) from vw_cari)CARIGUNCELLEME,(select max(duzeltme_tarih) from vw_stok)STOKEKLEME,(select max(duzeltme_tarih) from vw_stok)STOKGUNCELLEME";
+                QSTR = $"select (select max(ekleme_tarih) from vw_cari)CARIEKLEME,(select max(duzeltme_tarih) from vw_cari)CARIGUNCELLEME,(select max(ekleme_tarih) from vw_stok)STOKEKLEME,(select max(duzeltme_tarih) from vw_stok)STOKGUNCELLEME";
                 MobileResult SS =   
                   (new SqlConnection(ALLFUNCTION.sirket.Baglanti)).Query<MobileResult>(QSTR).FirstOrDefault();
                 MR.STOKEKLEME = SS.STOKEKLEME;

@@ -95,7 +95,6 @@ namespace ws_api.Controllers
                 TK.kodu,
                 TK.adi,
                 TK.soyadi,
-                TK.sifre,
                 TP.islem_kod,
                 TP.saticino,
                 TP.depono,

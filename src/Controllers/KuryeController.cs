@@ -221,7 +221,8 @@ namespace ws_api.Controllers
 
                         var connection = ALLFUNCTION.GetConnection(Request);
                         var sonuc = connection.Execute(sql, new { saticino = saticino, durum=durum, fisno = fisno, tipi = tipi });
-                        connection.Execute(@"insert into te_islem
+                        if (sonuc == 1)
+                            connection.Execute(@"insert into te_islem
                                         (posno,tarih,islem,istipi,isrefno,isdetay,onay,ekleyen,ekleme_tarih,smarketno)
                                         values(0,@tarih,32,@istipi,@isrefno,@isdetay,0,@ekleyen,@ekleme_tarih,9)", new { tarih = DateTime.Today, istipi = tipi, isrefno = fisno, isdetay = durum, ekleme_tarih = DateTime.Now, ekleyen = saticino });
                         ret.Status = sonuc == 1;

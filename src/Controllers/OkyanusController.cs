@@ -84,7 +84,6 @@ namespace ws_api.Controllers
                 TK.kodu,
                 TK.adi,
                 TK.soyadi,
-                TK.sifre,
                 TP.islem_kod,
                 TP.saticino,
                 TP.depono,
@@ -401,7 +400,7 @@ where durum=@durum and terminal=1 " + where + @"
                                         , 81, 84
                                     ), new { tipi = tipi, fisno = fisno, posno = posno }).FirstOrDefault();
 
-                        var carino = conn.Query("select * from tb_cari where carino=@carino", new { carino = header.carino }).FirstOrDefault();
+                        var carino = conn.Query("select * from tb_cari where carino=@carino", new { carino = header?.carino }).FirstOrDefault();
 
                         var detail = conn.Query(string.Format(@"
                                     select 
@@ -457,7 +456,7 @@ where durum=@durum and terminal=1 " + where + @"
 
 
 
-                        var carino = conn.Query("select * from tb_cari where carino=@carino", new { carino = query2.carino }).FirstOrDefault();
+                        var carino = conn.Query("select * from tb_cari where carino=@carino", new { carino = query2?.carino }).FirstOrDefault();
 
 
                         var query21 = conn.Query(string.Format(@"
@@ -482,11 +481,11 @@ where durum=@durum and terminal=1 " + where + @"
                                     ), new { tipi = tipi, fisno = fisno, posno = posno }).ToList();
 
                         var stok = conn.Query<string>("select tfd.stokno from te_fis_detay as tfd where tfd.fisno=@fisno and tfd.tipi=@tipi and tfd.posno=@posno and dr_tip=0", new { tipi = tipi, posno = posno, fisno = fisno }).ToList();
-                        string where = " and s.stokno in (" + string.Join(",", stok) + ")";
+                        string where = " and s.stokno in @stok";
                         string query = GetStokQuery(where);
 
 
-                        var query3 = conn.Query(query, new { durum = 0 }).ToList();
+                        var query3 = conn.Query(query, new { durum = 0, stok }).ToList();
 
                         mobilemsj.Data = new
                         {
@@ -539,26 +538,6 @@ where durum=@durum and terminal=1 " + where + @"
                     }
                     var pos = conn.Query<tb_pos>("select * from tb_pos where posno=@posno", new { posno }).FirstOrDefault();
 
-                    if (tipi == FisTip.StokPerakendeFatura)
-                    {
-                        sonbelgeno = conn.Query<string>("select TOP(1)belge_no from tb_sonbelge where tipi=761 and belge_seri=@belge_seri and posno=@posno", new { belge_seri = pos.earsiv_seri, posno }).FirstOrDefault();
-                    }
-                    else if (tipi == FisTip.FaturaCikis)
-                    {
-                        sonbelgeno = conn.Query<string>("select TOP(1)belge_no from tb_sonbelge where tipi=761 and belge_seri=@belge_seri and posno=@posno", new { belge_seri = pos.efatura_seri, posno }).FirstOrDefault();
-
-                    }
-
-                    if (!string.IsNullOrEmpty(sonbelgeno))
-                    {
-                        char ilk_karakter = sonbelgeno[0];
-                        string diger_karakterler = sonbelgeno.Remove(0, 1);
-                        int int_belge_no = diger_karakterler.IntX();
-
-                        yeni_belge = ilk_karakter.ToString() + (int_belge_no + 1).RightX(6, '0');
-                        Data.ForEach(x => x.belge_no = yeni_belge);
-                    }
-
                     var fis = new StokFisTb(ALLFUNCTION.sirket, new FisKey { tipi = (FisTip)Data.First().tipi.IntX(), subeno = 0, fisno = -1 });
                     Data.ForEach(i => i.fisno = fis.FK.fisno.StrX());
 
@@ -576,18 +555,38 @@ where durum=@durum and terminal=1 " + where + @"
                         {
                             try
                             {
-                                await conn.InsertAsync<List<te_fis_detay>>(Data, tran);
-                                tran.Commit();
-
+                                // the last number is read under an update lock, so a second receipt of the POS waits for this one
                                 if (tipi == FisTip.StokPerakendeFatura)
                                 {
-                                    conn.Execute("update tb_sonbelge set belge_no=@belge_no where tipi=761 and belge_seri=@belge_seri and posno=@posno", new { belge_no = yeni_belge, belge_seri = pos.earsiv_seri, posno });
+                                    sonbelgeno = conn.Query<string>("select TOP(1)belge_no from tb_sonbelge with (updlock) where tipi=761 and belge_seri=@belge_seri and posno=@posno", new { belge_seri = pos.earsiv_seri, posno }, tran).FirstOrDefault();
                                 }
                                 else if (tipi == FisTip.FaturaCikis)
                                 {
-                                    conn.Execute("update tb_sonbelge set belge_no=@belge_no where tipi=761 and belge_seri=@belge_seri and posno=@posno", new { belge_no = yeni_belge, belge_seri = pos.efatura_seri, posno });
+                                    sonbelgeno = conn.Query<string>("select TOP(1)belge_no from tb_sonbelge with (updlock) where tipi=761 and belge_seri=@belge_seri and posno=@posno", new { belge_seri = pos.efatura_seri, posno }, tran).FirstOrDefault();
 
                                 }
+
+                                if (!string.IsNullOrEmpty(sonbelgeno))
+                                {
+                                    char ilk_karakter = sonbelgeno[0];
+                                    string diger_karakterler = sonbelgeno.Remove(0, 1);
+                                    int int_belge_no = diger_karakterler.IntX();
+
+                                    yeni_belge = ilk_karakter.ToString() + (int_belge_no + 1).RightX(6, '0');
+                                    Data.ForEach(x => x.belge_no = yeni_belge);
+                                }
+                                await conn.InsertAsync<List<te_fis_detay>>(Data, tran);
+
+                                if (tipi == FisTip.StokPerakendeFatura)
+                                {
+                                    conn.Execute("update tb_sonbelge set belge_no=@belge_no where tipi=761 and belge_seri=@belge_seri and posno=@posno", new { belge_no = yeni_belge, belge_seri = pos.earsiv_seri, posno }, tran);
+                                }
+                                else if (tipi == FisTip.FaturaCikis)
+                                {
+                                    conn.Execute("update tb_sonbelge set belge_no=@belge_no where tipi=761 and belge_seri=@belge_seri and posno=@posno", new { belge_no = yeni_belge, belge_seri = pos.efatura_seri, posno }, tran);
+
+                                }
+                                tran.Commit();
                             }
                             catch (Exception ex)
                             {
@@ -648,15 +647,6 @@ where durum=@durum and terminal=1 " + where + @"
                     }
 
                     var Param = conn.Query<tb_param>("select * from tb_param where kullanicino=@kullanicino", new { kullanicino = Data.Bagisci.ekleyen }).FirstOrDefault();
-                    if (Data.Bagisci.carino == "0")
-                    {
-                        yeni_carino = conn.Query<int>("select refno from tb_sonref where tablo=@tablo", new { tablo = (int)tablonox.m_cari }).FirstOrDefault();
-                        Data.Bagisci.carino = (yeni_carino + 1).ToString();
-                        Data.Bagisci.cari_kodu = "MBL-" + yeni_carino.ToString();
-                        Data.Adres.refno = yeni_carino + 1;
-                        Data.Bagisci.aktif_satici = Param.saticino.ToString();
-                    }
-
                     using (SqlConnection conn2 = conn)
                     {
                         conn2.Open();
@@ -664,6 +654,15 @@ where durum=@durum and terminal=1 " + where + @"
                         {
                             try
                             {
+                                // the counter is read under an update lock, so a second donor waits for this one's number
+                                if (Data.Bagisci.carino == "0")
+                                {
+                                    yeni_carino = conn.Query<int>("select refno from tb_sonref with (updlock) where tablo=@tablo", new { tablo = (int)tablonox.m_cari }, tran).FirstOrDefault();
+                                    Data.Bagisci.carino = (yeni_carino + 1).ToString();
+                                    Data.Bagisci.cari_kodu = "MBL-" + yeni_carino.ToString();
+                                    Data.Adres.refno = yeni_carino + 1;
+                                    Data.Bagisci.aktif_satici = Param.saticino.ToString();
+                                }
                                 await conn.InsertAsync<m_tb_cari>(Data.Bagisci, tran);
                                 await conn.InsertAsync<tb_adres>(Data.Adres, tran);
                                 var cs = new tb_cari_satici

@@ -47,8 +47,9 @@ namespace ws_api.Controllers
                     mr.Data = ds;
                     mr.Message = hatavar.Item2;
 
-                    string hataKontrol = DosyaKopyala(carikodu, -1, tasarim + pdf_adi, !Request.Headers.Contains("eticaret"));
-                    mr.Message = tasarim+ pdf_adi;
+                    string hataKontrol = hatavar.Item1 ? hatavar.Item2 : DosyaKopyala(carikodu, -1, tasarim + pdf_adi, !Request.Headers.Contains("eticaret"));
+                    mr.Status = string.IsNullOrEmpty(hataKontrol);
+                    mr.Message = mr.Status ? tasarim+ pdf_adi : hataKontrol;
                 }
                 else
                 {

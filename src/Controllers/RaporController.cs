@@ -183,8 +183,8 @@ namespace ws_api.Controllers
                 ALLFUNCTION.ParamOku(false);
                 var users = Toplamlar(MR);
                 MR.Data = users;
-                MR.Status = true;
-                MR.Message = "";
+                MR.Status = string.IsNullOrEmpty(MR.Message);
+                MR.Message = MR.Message ?? "";
             }
             catch (Exception ex)
             {
@@ -203,8 +203,8 @@ namespace ws_api.Controllers
         /// <summary>
         /// Builds the dashboard cards in the order the client shows them. Each card is one count or
         /// sum query on the same connection. If any step throws, the catch keeps the cards already
-        /// added and returns that partial list with a message set on MR, while Status stays as the
-        /// caller sets it.
+        /// added and returns that partial list with a message set on MR; the caller then answers
+        /// Status false.
         /// </summary>
         public List<ClsAnasayfaRapor> Toplamlar(MobileResult MR)
         {
@@ -303,12 +303,11 @@ namespace ws_api.Controllers
                     list.Add(lC3);
                     list.Add(lC4);
                 }
-                // The sum has no COALESCE, so with no kart_tip 0 accounts the query yields NULL
-                // instead of 0.
+                // COALESCE gives 0 when there are no accounts of the card type.
                 ClsAnasayfaRapor lD1 = new ClsAnasayfaRapor()
                 {
                     No = 9,
-                    Toplam = scoon.Query<decimal>("select FORMAT(sum(bakiye),'N2') from vw_cari where kart_tip=0").FirstOrDefault(),
+                    Toplam = scoon.Query<decimal>("select FORMAT(COALESCE(sum(bakiye),0),'N2') from vw_cari where kart_tip=0").FirstOrDefault(),
                     Baslik = "CARİ BAKİYE LİSTESİ",
                     BColor = "#ffc107",
                     DetayButton = true,
@@ -320,7 +319,7 @@ namespace ws_api.Controllers
                 ClsAnasayfaRapor lD2 = new ClsAnasayfaRapor()
                 {
                     No = 9,
-                    Toplam = scoon.Query<decimal>("select FORMAT(sum(bakiye),'N2') from vw_cari where kart_tip=1").FirstOrDefault(),
+                    Toplam = scoon.Query<decimal>("select FORMAT(COALESCE(sum(bakiye),0),'N2') from vw_cari where kart_tip=1").FirstOrDefault(),
                     Baslik = "MÜŞTERİ BAKİYE LİSTESİ",
                     ToplamDevami = " Müşteri",
                     BColor = "#ffc107",
@@ -653,12 +652,12 @@ GROUP BY cari_kodu,cari_unvani,fis_aciklama,grup_koduS,grup_adiS,stok_kodu,stok_
             {
                 ALLFUNCTION.ParamOku(false);
                 SqlConnection scoon = ALLFUNCTION.GetConnection(Request);
-                // Covers days from 400 down to 385 days before now, one row per box and day. The
-                // lower bound is cut to a date so it starts at midnight.
+                // Covers the last week up to now, one row per box and day. The lower bound is cut
+                // to a date so it starts at midnight.
                 string query = @"select vr_kasa_ekstre_hizli.kasano Arefno,tb_kasa.kasa_adi as Title,(sum(borc)-sum(alacak))Total,
                                     convert(date, vr_kasa_ekstre_hizli.tarih, 105)Tarih from vr_kasa_ekstre_hizli 
                                     left join tb_kasa on (tb_kasa.kasano=vr_kasa_ekstre_hizli.kasano)
-                                    where vr_kasa_ekstre_hizli.tarih<= DATEADD(DAY,-385,getdate()) and vr_kasa_ekstre_hizli.tarih>=convert(date, DATEADD(DAY,-400,getdate()), 105)
+                                    where vr_kasa_ekstre_hizli.tarih<= getdate() and vr_kasa_ekstre_hizli.tarih>=convert(date, DATEADD(DAY,-7,getdate()), 105)
                                     group by vr_kasa_ekstre_hizli.kasano,tb_kasa.kasa_adi,vr_kasa_ekstre_hizli.tarih";
                 var users = scoon.Query(query).ToList();
                 scoon.Close();
@@ -792,7 +791,7 @@ GROUP BY cari_kodu,cari_unvani,fis_aciklama,grup_koduS,grup_adiS,stok_kodu,stok_
                 MR.Data = users;
                 MR.Count = users.Count;
                 MR.Status = true;
-                MR.Message = query;
+                MR.Message = "";
             }
             catch (Exception ex)
             {

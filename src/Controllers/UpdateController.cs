@@ -46,6 +46,7 @@ namespace ws_api.Controllers
                 proc.StartInfo.Arguments = "-n";
                 proc.StartInfo.WindowStyle = ProcessWindowStyle.Normal;
                 proc.Start();
+                proc.Dispose();
                 result.Status = true;
                 result.Message = "OK";
 
@@ -53,7 +54,7 @@ namespace ws_api.Controllers
             catch (Exception ex)
             {
                 result.Status = false;
-                result.Message = ex.Message;
+                result.Message = sirket == null ? Message : ex.Message;
                 result.Data = ex;
             }
             return result;

@@ -1,6 +1,6 @@
 // SQL Server stand-in of this project: T-SQL -> PostgreSQL translation (token based) and the batch executor.
 // Supported subset: statements split without ';' (SELECT/INSERT/UPDATE/DELETE/DECLARE/SET start one), db..table and
-// dbo. prefixes, WITH(NOLOCK) hints (dropped), TOP(n)/TOP n (-> LIMIT, also in subqueries), ISNULL, CONVERT(type, x[, style]),
+// dbo. prefixes, WITH(NOLOCK) hints (dropped; UPDLOCK -> FOR UPDATE), TOP(n)/TOP n (-> LIMIT, also in subqueries), ISNULL, CONVERT(type, x[, style]),
 // CAST type names, FORMAT(x,'N2'), DATEADD/DATEDIFF/DATEPART(word, ...), COUNT -> int, LIKE -> ILIKE (CI collation),
 // 'alias' and expr-alias column names, unnamed columns -> "", SCOPE_IDENTITY()/@@IDENTITY/@@ROWCOUNT, parameters
 // @name -> $n (untyped), and a small interpreter for DECLARE @v type / DECLARE @t TABLE(...) / SET @v = / SELECT @v = ...
@@ -180,17 +180,24 @@ class Session
         finally { if (tables.Count > 0) DropTables(); }
     }
 
-    /// <summary>Drops table hints WITH(NOLOCK...) / (NOLOCK) everywhere.</summary>
+    /// <summary>Drops table hints WITH(NOLOCK...) / (NOLOCK) everywhere; UPDLOCK leaves a mark that Exec turns into FOR UPDATE.</summary>
     static List<Tok> Strip(List<Tok> t)
     {
         for (int i = 0; i < t.Count; i++)
         {
             int j = t[i].Is("with") && i + 1 < t.Count && t[i + 1].IsOp("(") ? i + 1 : t[i].IsOp("(") ? i : -1;
             if (j >= 0 && j + 1 < t.Count && (t[j + 1].Is("nolock") || t[j + 1].Is("readuncommitted") || t[j + 1].Is("rowlock") || t[j + 1].Is("updlock") || t[j + 1].Is("holdlock")))
-            { t.RemoveRange(i, Lexer.Close(t, j) - i + 1); i--; }
+            {
+                int e = Lexer.Close(t, j);
+                bool upd = t.GetRange(j, e - j).Any(x => x.Is("updlock"));
+                t.RemoveRange(i, e - i + 1);
+                if (upd) t.Insert(i, ForUpdate); else i--;
+            }
         }
         return t;
     }
+
+    static readonly Tok ForUpdate = new Tok(K.Raw, "");
 
     void Statement(List<Tok> t, Action<Res> emit)
     {
@@ -297,7 +304,8 @@ class Session
         var aliases = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         var idents = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         var ps = new List<Prm>(); var pix = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
-        string sql = Translate(t, aliases, idents, ps, pix, out string identCol, out ushort cmdKind);
+        bool forUpdate = t.RemoveAll(x => ReferenceEquals(x, ForUpdate)) > 0;
+        string sql = Translate(t, aliases, idents, ps, pix, out string identCol, out ushort cmdKind) + (forUpdate ? " FOR UPDATE" : "");
         var res = Run(sql, ps);
         res.CurCmd = cmdKind;
         if (identCol != null) { identity = res.Rows.Count > 0 && res.Rows[^1][0] != null ? Convert.ToDecimal(res.Rows[^1][0]) : null; res.Cols = null; res.Rows.Clear(); }

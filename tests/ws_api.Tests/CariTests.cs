@@ -7,13 +7,15 @@ namespace ws_api.Tests
     public class CariTests
     {
         [Fact]
-        public void ControlAnswersLatestCustomerDate()
+        public void ControlAnswersLatestCustomerAndStockDates()
         {
             var ekleme = new DateTime(2040, 5, 6, 7, 8, 9);
             Data.Cari("Kontrol", ekleme);
+            Db.Scalar("update tb_stok set ekleme_tarih=$1, duzeltme_tarih=$2 where stokno=$3", ekleme.AddYears(1), ekleme, Data.Stok("Kontrol"));
             var r = Api.Get("ws_api/control/Control");
             Assert.True((bool)r["Status"], (string)r["Message"]);
             Assert.Equal(ekleme, (DateTime)r["CARIEKLEME"]);
+            Assert.Equal(ekleme.AddYears(1), (DateTime)r["STOKEKLEME"]);
         }
 
         [Fact]
@@ -83,7 +85,7 @@ namespace ws_api.Tests
             Data.Hareket(145, DateTime.Today, 30, carino: k, kasano: Data.Kasa("Tahsilat"));
             var unvan = (string)Db.Scalar("select cari_unvani from tb_cari where carino=$1", k);
 
-            var r = Api.Post("ws_api/cari/GetYoneticiCari", new { PageNumber = 0, RequestCount = 10, SearchText = unvan.Substring(15), Where = $" and carino={k}" });
+            var r = Api.Post("ws_api/cari/GetYoneticiCari", new { PageNumber = 0, RequestCount = 10, SearchText = unvan.Substring(15), Where = $" and carino={k} and cari_unvani like '%Arama%'" });
             Assert.True((bool)r["Status"], (string)r["Message"]);
             var cari = Assert.Single(r["Data"].AsArray());
             Assert.Equal(70m, (decimal)cari["bakiye"]);

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace ws_api.Tests
@@ -38,12 +39,30 @@ namespace ws_api.Tests
         }
 
         [Fact]
+        public void KullaniciKontrolKeepsItsCompanyBesideRequestsOfAPosDatabase()
+        {
+            var posno = Db.NewKey();
+            Db.Insert("tb_pos", new { posno, baglanti = "Data Source=127.0.0.1,1433;Initial Catalog=RAVI;User ID=sa;Password=ravi;" });
+            var kodu = "kasa" + Db.NewKey();
+            Kullanici(kodu, "s");
+            var istekler = Enumerable.Range(0, 20).SelectMany(_ => new[]
+            {
+                Task.Factory.StartNew(() => Api.Get("ws_api/depo/GetDepoList?KullaniciID=1", ("posno", posno.ToString())), TaskCreationOptions.LongRunning),
+                Task.Factory.StartNew(() => Api.Get($"ws_api/kullanici/KullaniciKontrol?kullaniciadi={kodu}&sifre=s"), TaskCreationOptions.LongRunning)
+            }).ToArray();
+            Task.WaitAll(istekler);
+            Assert.All(istekler.Where((_, i) => i % 2 == 1), t => Assert.Equal("RAVI", (string)t.Result["Message"]));
+        }
+
+        [Fact]
         public void GetAllKullaniciListsUsersWithMenus()
         {
             var k = Kullanici("liste" + Db.NewKey(), "x");
             var r = Api.Get("ws_api/kullanici/GetAllKullanici");
             Assert.True((bool)r["Status"], (string)r["Message"]);
-            Assert.Contains("\"mno\":42", (string)r["Data"].AsArray().Single(u => (int)u["kullanicino"] == k)["kullanici_yetki"]);
+            var kullanici = r["Data"].AsArray().Single(u => (int)u["kullanicino"] == k);
+            Assert.Contains("\"mno\":42", (string)kullanici["kullanici_yetki"]);
+            Assert.Equal("", (string)kullanici["sifre"]);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace ws_api.Tests
@@ -11,9 +12,12 @@ namespace ws_api.Tests
         {
             var c = Api.Get("okyanus/control");
             Assert.True((bool)c["Status"], (string)c["Message"]);
+            var k = Db.NewKey();
+            Db.Insert("sistem.tb_kullanici", new { kullanicino = k, kodu = "oky" + k, sifre = "gizli" });
             var r = Api.Get("okyanus/getkullanici");
             Assert.True((bool)r["Status"], (string)r["Message"]);
             Assert.Contains(r["Data"].AsArray(), u => (string)u["kodu"] == "petek");
+            Assert.Equal("", (string)r["Data"].AsArray().Single(u => (int)u["kullanicino"] == k)["sifre"]);
         }
 
         [Fact]
@@ -56,6 +60,13 @@ namespace ws_api.Tests
             Assert.Equal(cari, (int)r["Data"]["Customer"]["carino"]);
             Assert.Equal(stok, (int)Assert.Single(r["Data"]["Stok"].AsArray())["stokno"]);
             Assert.Equal(stok, (int)Assert.Single(r["Data"]["Detail"].AsArray())["stokno"]);
+
+            // a fiş with its payment row alone: no stock lines, no stocks
+            var bos = Db.NewKey();
+            Db.Insert("te_fis_detay", new { posno, tipi = 773, fisno = bos, carino = cari, dr_tip = 10, pesin = 1, net_tutar = 3m });
+            var b = Api.Get($"okyanus/get?tipi=773&fisno={bos}", ("posno", posno.ToString()));
+            Assert.True((bool)b["Status"], (string)b["Message"]);
+            Assert.Empty(b["Data"]["Stok"].AsArray());
         }
 
         [Fact]
@@ -87,6 +98,12 @@ namespace ws_api.Tests
             var fisno = int.Parse((string)r["Data"]);
             Assert.Equal(2L, Db.Scalar("select count(*) from te_fis_detay where tipi=773 and fisno=$1 and belge_no='E000042'", fisno));
             Assert.Equal("E000042", Db.Scalar("select belge_no from tb_sonbelge where posno=$1", posno));
+
+            // three receipts of the POS at once take three numbers
+            var ayni = Enumerable.Range(0, 3).Select(_ => Task.Factory.StartNew(() => Api.Post("okyanus/te_fis_detay_kayit", new[] { satir }, ("posno", posno.ToString())), TaskCreationOptions.LongRunning)).ToArray();
+            Assert.All(ayni, t => Assert.True((bool)t.Result["Status"], (string)t.Result["Message"]));
+            Assert.Equal(3L, Db.Scalar("select count(distinct belge_no) from te_fis_detay where tipi=773 and posno=$1 and belge_no>'E000042'", posno));
+            Assert.Equal("E000045", Db.Scalar("select belge_no from tb_sonbelge where posno=$1", posno));
         }
 
         [Fact]
@@ -94,8 +111,8 @@ namespace ws_api.Tests
         {
             var kullanici = Db.NewKey();
             Db.Insert("tb_param", new { kullanicino = kullanici, saticino = 77 });
-            // a company that has numbered no customer yet: counter 0, numbers 1 and 2 free
-            Db.Scalar("delete from tb_cari where carino in (1,2); delete from tb_adres where tablo=101 and refno in (1,2); delete from tb_cari_satici where carino in (1,2)");
+            // a company that has numbered no customer yet: counter 0, numbers 1 to 5 free
+            Db.Scalar("delete from tb_cari where carino<=5; delete from tb_adres where tablo=101 and refno<=5; delete from tb_cari_satici where carino<=5");
             Db.Scalar("update tb_sonref set refno=0 where tablo=101");
 
             foreach (var (carino, adres) in new[] { (1, "Lale Cad. 1"), (2, "Gül Sok. 2") })
@@ -111,6 +128,15 @@ namespace ws_api.Tests
                 Assert.Equal(77, Db.Scalar("select saticino from tb_cari_satici where carino=$1", carino));
             }
             Assert.Equal(2, Db.Scalar("select refno from tb_sonref where tablo=101"));
+
+            // three donors at once take three numbers
+            var ayni = Enumerable.Range(3, 3).Select(n => Task.Factory.StartNew(() => Api.Post("okyanus/bagisci-kayit", new
+            {
+                Bagisci = new { carino = "0", cari_unvani = "Eşzamanlı " + n, kart_tip = "3", ekleyen = kullanici.ToString() },
+                Adres = new { tablo = 101, sirano = 1, adres1 = "Adres " + n }
+            }), TaskCreationOptions.LongRunning)).ToArray();
+            Assert.All(ayni, t => Assert.True((bool)t.Result["Status"], (string)t.Result["Message"]));
+            Assert.Equal(5, Db.Scalar("select refno from tb_sonref where tablo=101"));
         }
     }
 }

@@ -118,14 +118,15 @@ namespace ws_api.Tests
         }
 
         [Fact]
-        public void KasaHaftalikTakesDays385To400Ago()
+        public void KasaHaftalikTakesTheLastWeek()
         {
-            var kasa = Data.Kasa("Eski Kasa");
-            Data.Hareket(150, DateTime.Today.AddDays(-390), 15, kasano: kasa);
+            var kasa = Data.Kasa("Haftalık Kasa");
+            Data.Hareket(150, DateTime.Today.AddDays(-390), 99, kasano: kasa);
             Data.Hareket(150, DateTime.Today.AddDays(-10), 99, kasano: kasa);
+            Data.Hareket(150, DateTime.Today.AddDays(-3), 15, kasano: kasa);
             var r = Row(Api.Get("ws_api/rapor/GetYoneticiKasaHaftalik"), "Arefno", kasa);
             Assert.Equal(15m, (decimal)r["Total"]);
-            Assert.Equal(DateTime.Today.AddDays(-390), (DateTime)r["Tarih"]);
+            Assert.Equal(DateTime.Today.AddDays(-3), (DateTime)r["Tarih"]);
         }
 
         [Fact]
@@ -174,13 +175,14 @@ namespace ws_api.Tests
             var gun = new DateTime(2037, 8, 9);
             Db.Insert("te_fis_detay", new { tipi = 773, fisno = Db.NewKey(), dr_tip = 1, net_tutar = 13.5m, tarih = gun });
             Data.Satis(773, DateTime.Today, 10, kasano: Data.Kasa("K"));
-            Data.Cari("Müşteri", kartTip: 1);
+            Db.Scalar("delete from tb_cari where kart_tip=1"); // no customer cards: their balance card sums nothing
 
             var r = Api.Get("ws_api/rapor/GetYoneticiAnasayfa?tarih=2037-08-09");
             Assert.True((bool)r["Status"], (string)r["Message"]);
             var kart = r["Data"].AsArray().ToDictionary(x => (string)x["Baslik"] + (string)x["ToplamDevami"], x => (decimal)x["Toplam"]);
             Assert.Equal(Convert.ToDecimal(Db.Scalar("select count(*) from tb_stok")), kart["ÜRÜN LİSTESİ Ürün"]);
             Assert.Equal(13.5m, kart["KASİYER İPTAL"]);
+            Assert.Equal(0m, kart["MÜŞTERİ BAKİYE LİSTESİ Müşteri"]);
             Assert.True(kart["TOPLAM NAKİT"] >= 10m);
             Assert.Equal(kart["CİRO KART NAKİT"] - kart["TOPLAM KART"] - kart["TOPLAM NAKİT"], kart["TOPLAM AÇIK HESAP"]);
         }

@@ -27,7 +27,7 @@ namespace ws_api.Tests
             Assert.True((bool)r["Status"], (string)r["Message"]);
             var cari = Assert.Single(r["Data"].AsArray());
             Assert.Equal(("Deniz Gıda", "Zambak Sok. 3", "Bursa"), ((string)cari["cari_unvani"], (string)cari["adres1"], (string)cari["il"]));
-            Assert.Contains("test" + (int)cari["carino"], (string)r["Message"]);
+            Assert.Equal(((int)cari["carino"]).ToString(), (string)r["Message"]);
         }
 
         [Fact]
@@ -127,6 +127,10 @@ namespace ws_api.Tests
             Assert.StartsWith("%PDF", pdf);
             Assert.Contains("Ekstreli", pdf);
             Assert.Empty(Directory.GetFiles(Path.Combine(Api.Root, "Tasarim", "frxRapor", "friCariSec"), "*.pdf"));
+
+            var yok = Api.Get($"ws_api/pdf/cariekstrepdf?carikodu=YOK{cari}&tasarim=CariEkstre");
+            Assert.False((bool)yok["Status"]);
+            Assert.Contains("Cari bulunamadı", (string)yok["Message"]);
         }
     }
 }
